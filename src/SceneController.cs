@@ -285,6 +285,8 @@ public class SceneController : MonoBehaviour {
             Ads.ShowRewardedVideo();
         }
         else {
+            // The last run's spawning must stop, or its enemies join stage 1 and end it early.
+            StopAllCoroutines();
             StartCoroutine(ClearScene(false));
             Ads.ShowAdMobInterstitial();
             StartStage(1);

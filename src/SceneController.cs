@@ -71,19 +71,19 @@ public class SceneController : MonoBehaviour {
             HPIcon[2].color = new Color32(0, 0, 0, 130);
             StartCoroutine(DeathAnimation());
         }
-        else if (PlayerHP < 100 && !IsGameOver) {
+        else if (PlayerHP <= 100 && !IsGameOver) {
             HPIcon[0].color = Color.white;
             HPIcon[1].color = new Color32(0, 0, 0, 130);
             HPIcon[2].color = new Color32(0, 0, 0, 130);
             heartChance = 50;
         }
-        else if (PlayerHP < 200 && !IsGameOver) {
+        else if (PlayerHP <= 200 && !IsGameOver) {
             HPIcon[0].color = Color.white;
             HPIcon[1].color = Color.white;
             HPIcon[2].color = new Color32(0, 0, 0, 130);
             heartChance = 25;
         }
-        else if (PlayerHP >= 200 && !IsGameOver) {
+        else if (PlayerHP > 200 && !IsGameOver) {
             HPIcon[0].color = Color.white;
             HPIcon[1].color = Color.white;
             HPIcon[2].color = Color.white;

@@ -10,20 +10,14 @@ namespace UnityEngine {
     public static class Engine {
         /// <summary>The hidden parent of every root object in the scene; prefabs hang under nothing.</summary>
         public static readonly GameObject Scene = new GameObject("Scene");
-        static bool loaded;
         static double fixedTime;
         static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
         static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Awake runs for the whole scene before any Start.</summary>
-        public static void Load() {
-            Awake(Scene);
-            loaded = true;
-        }
+        public static void Load() { Awake(Scene); }
 
         internal static void Awake(GameObject root) {
-            if (!loaded && root != Scene)
-                return;
             foreach (MonoBehaviour script in Scripts(root).Where(s => !s.awoken)) {
                 script.awoken = true;
                 Call(script, "Awake");
@@ -54,7 +48,7 @@ namespace UnityEngine {
         }
 
         /// <summary>root and its descendants, active ones only, in hierarchy order.</summary>
-        public static List<GameObject> Live(GameObject root, List<GameObject> found = null) {
+        internal static List<GameObject> Live(GameObject root, List<GameObject> found = null) {
             found = found ?? new List<GameObject>();
             if (root.activeSelf) {
                 found.Add(root);

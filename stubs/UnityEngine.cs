@@ -12,7 +12,7 @@ namespace UnityEngine {
 
         /// <summary>
         /// Only game objects are copied. The copy joins the scene, under parent if one is given,
-        /// and Awake runs on its scripts once the scene is loaded.
+        /// and Awake runs on its scripts.
         /// </summary>
         public static T Instantiate<T>(T original, Transform parent = null) where T : Object {
             GameObject copy = ((GameObject)(Object)original).Copy(parent ?? Engine.Scene.transform);

@@ -131,8 +131,7 @@ public class MainMenu : MonoBehaviour
     /// </summary>
     public void ButtonPressed()
     {
-        EventSystem eventSystem = EventSystem.current;
-        GameObject selectedObject = eventSystem.currentSelectedGameObject;
+        GameObject selectedObject = EventSystem.current.currentSelectedGameObject;
         // Clicks are dropped while a transition or stage start is running.
         if (SceneController.InputBlocked)
             return;

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>The menu's jobs, typed into the example host.</summary>
+/// <summary>The menu, typed into the example host.</summary>
 public class MenuTests {
     const string Menu = "click [UI] Main Menu/";
 

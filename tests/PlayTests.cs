@@ -2,7 +2,7 @@ using System.Globalization;
 using System.Linq;
 using Xunit;
 
-/// <summary>Play's jobs, typed into the example host; the rolls repeat from run to run.</summary>
+/// <summary>Play, typed into the example host; the rolls repeat from run to run.</summary>
 public class PlayTests {
     const string Play = "click [UI] Main Menu/PlayButton";
     const string Pause = "click [UI] Pause/SettingsButton";

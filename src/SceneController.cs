@@ -193,20 +193,20 @@ public class SceneController : MonoBehaviour {
 
     /// <summary>
     /// Maps a 1–100 roll to prefab index 0–6 through the SpawnChance bands, loaded as
-    /// "Enemy/&lt;index&gt;". A roll in no band gives 0.
+    /// "Enemy/&lt;index&gt;". Each band holds its top value.
     /// </summary>
     public static int Int2EnemyIndex(int roll) {
-        if (roll < SpawnChance[0])
+        if (roll <= SpawnChance[0])
             return 0;
-        else if (roll > SpawnChance[0] && roll < SpawnChance[0] + SpawnChance[1])
+        else if (roll > SpawnChance[0] && roll <= SpawnChance[0] + SpawnChance[1])
             return 1;
-        else if (roll > SpawnChance[1] && roll < SpawnChance[0] + SpawnChance[1] + SpawnChance[2])
+        else if (roll > SpawnChance[1] && roll <= SpawnChance[0] + SpawnChance[1] + SpawnChance[2])
             return 2;
-        else if (roll > SpawnChance[2] && roll < SpawnChance[0] + SpawnChance[1] + SpawnChance[2] + SpawnChance[3])
+        else if (roll > SpawnChance[2] && roll <= SpawnChance[0] + SpawnChance[1] + SpawnChance[2] + SpawnChance[3])
             return 3;
-        else if (roll > SpawnChance[3] && roll < SpawnChance[0] + SpawnChance[1] + SpawnChance[2] + SpawnChance[3] + SpawnChance[4])
+        else if (roll > SpawnChance[3] && roll <= SpawnChance[0] + SpawnChance[1] + SpawnChance[2] + SpawnChance[3] + SpawnChance[4])
             return 4;
-        else if (roll > 100 - SpawnChance[6] - SpawnChance[5] && roll < 100 - SpawnChance[6])
+        else if (roll > 100 - SpawnChance[6] - SpawnChance[5] && roll <= 100 - SpawnChance[6])
             return 5;
         else if (roll > 100 - SpawnChance[6])
             return 6;

@@ -3,7 +3,7 @@ using Xunit;
 /// <summary>The rules that the stages rest on, as SceneController writes them.</summary>
 public class RulesTests {
     [Fact]
-    public void SpawnBandsMapRollsToEnemiesAndARollInNoBandGivesZero() {
+    public void SpawnBandsMapRollsToEnemiesAndEachBandHoldsItsTop() {
         SceneController.Stage = 1;
         SceneController.SetSpawnChances();
         // Stage 1 bands: 30, 21, 20, 10, 10, 6, 3.
@@ -11,9 +11,8 @@ public class RulesTests {
         int[] enemies = { 0, 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6 };
         for (int i = 0; i < rolls.Length; i++)
             Assert.Equal(enemies[i], SceneController.Int2EnemyIndex(rolls[i]));
-        // The top of band 4 and of band 5 fall between the bands.
-        Assert.Equal(0, SceneController.Int2EnemyIndex(91));
-        Assert.Equal(0, SceneController.Int2EnemyIndex(97));
+        Assert.Equal(4, SceneController.Int2EnemyIndex(91));
+        Assert.Equal(5, SceneController.Int2EnemyIndex(97));
     }
 
     [Fact]
